@@ -165,7 +165,7 @@ namespace FemCaptain
                     },
                     new SkinDef.MeshReplacement
                     {
-                        mesh = Resources.Load<Mesh>("@FemCaptain:Assets/captain/null.mesh"),
+                        mesh = Resources.Load<Mesh>("@FemCaptainLemon:Assets/captain/null.mesh"),
                         renderer = currentRenderers[6]
                     }
                 },
@@ -280,7 +280,7 @@ namespace FemCaptain
                     },
                     new SkinDef.MeshReplacement
                     {
-                        mesh = Resources.Load<Mesh>("@FemCaptain:Assets/captain/null.mesh"),
+                        mesh = Resources.Load<Mesh>("@FemCaptainLemon:Assets/captain/null.mesh"),
                         renderer = currentRenderers[6]
                     }
                 },
