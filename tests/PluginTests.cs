@@ -1,4 +1,3 @@
-using System;
 using Example;
 using RoR2;
 using UnityEngine;
